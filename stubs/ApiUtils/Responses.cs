@@ -1,0 +1,54 @@
+// Stand-in for the maker's GALREVAN.Framework (ApiUtils.Responses): not the maker's code, only what this service uses.
+using System;
+using System.Collections.Generic;
+using GALREVAN.Framework.Common;
+
+namespace GALREVAN.Framework.ApiUtils.Responses
+{
+    /// <summary>
+    /// An answer holding one object
+    /// </summary>
+    public class ResponseObject<T>
+    {
+        public ResponseObject(T data, string message = "Success", int code = 200)
+        {
+            Data = data;
+            Message = message;
+            Code = code;
+        }
+
+        public int Code { get; set; }
+
+        public string Message { get; set; }
+
+        public T Data { get; set; }
+    }
+
+    /// <summary>
+    /// An answer holding one page of items
+    /// </summary>
+    public class ResponsePagination<T> : ResponseObject<Pagination<T>>
+    {
+        public ResponsePagination(Pagination<T> data) : base(data)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An answer naming a deleted item
+    /// </summary>
+    public class ResponseDelete
+    {
+        public Guid Id { get; set; }
+
+        public string Name { get; set; }
+    }
+
+    /// <summary>
+    /// An answer naming each deleted item
+    /// </summary>
+    public class ResponseDeleteMulti
+    {
+        public List<ResponseDelete> Items { get; set; }
+    }
+}

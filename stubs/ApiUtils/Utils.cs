@@ -1,0 +1,50 @@
+// Stand-in for the maker's GALREVAN.Framework (ApiUtils.Utils): not the maker's code, only what this service calls.
+using System.Collections.Generic;
+using System.Linq;
+using AutoMapper;
+using GALREVAN.Framework.ApiUtils.Responses;
+
+namespace GALREVAN.Framework.ApiUtils.Utils
+{
+    /// <summary>
+    /// Mappers between two types, matching members by name
+    /// </summary>
+    public static class AutoMapperUtils
+    {
+        private static class Mappers<TSource, TDestination>
+        {
+            public static readonly IMapper Plain = new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()).CreateMapper();
+
+            public static readonly IMapper IgnoreNull = new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()
+                .ForAllMembers(opt => opt.Condition((source, destination, member) => member != null))).CreateMapper();
+        }
+
+        public static IMapper GetMapper<TSource, TDestination>() => Mappers<TSource, TDestination>.Plain;
+
+        /// <summary>
+        /// The same map, but a null source member leaves the destination's value
+        /// </summary>
+        public static IMapper GetIgnoreNullMapper<TSource, TDestination>() => Mappers<TSource, TDestination>.IgnoreNull;
+
+        public static TDestination AutoMap<TSource, TDestination>(this TSource source) =>
+            GetMapper<TSource, TDestination>().Map<TDestination>(source);
+
+        public static List<TDestination> AutoMap<TSource, TDestination>(this List<TSource> source) =>
+            GetMapper<TSource, TDestination>().Map<List<TDestination>>(source);
+    }
+
+    /// <summary>
+    /// Answers for deleted entities, which have an Id and a Name
+    /// </summary>
+    public static class ResponseUtils
+    {
+        public static ResponseDelete CreateResponseDeleteModel<T>(T entity)
+        {
+            dynamic deleted = entity;
+            return new ResponseDelete { Id = deleted.Id, Name = deleted.Name };
+        }
+
+        public static ResponseDeleteMulti CreateResponseDeleteModel<T>(List<T> entities) =>
+            new ResponseDeleteMulti { Items = entities.Select(x => CreateResponseDeleteModel(x)).ToList() };
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the maker's GALREVAN.Framework (Logging): the maker's event log is not rebuilt,
+// each event is written as one line through ILogger.
+using System;
+using GALREVAN.Framework.ApiUtils.Authentication;
+using GALREVAN.Framework.Logging.Business.Enums;
+using Microsoft.Extensions.Logging;
+
+namespace GALREVAN.Framework.Logging.Business.Enums
+{
+    public enum ActionEvent
+    {
+        CREATE,
+        DELETE,
+    }
+}
+
+namespace GALREVAN.Framework.Logging
+{
+    /// <summary>
+    /// Records what a user did to an object
+    /// </summary>
+    public interface ILoggingService
+    {
+        void TrackEvent(Guid applicationId, RequestUser actor, string serviceName, ActionEvent action,
+            string objectName, string objectId, string description);
+    }
+}
+
+namespace GALREVAN.Framework.Logging.Business
+{
+    public class LoggingService : ILoggingService
+    {
+        private readonly ILogger<LoggingService> _logger;
+
+        public LoggingService(ILogger<LoggingService> logger)
+        {
+            _logger = logger;
+        }
+
+        public void TrackEvent(Guid applicationId, RequestUser actor, string serviceName, ActionEvent action,
+            string objectName, string objectId, string description)
+        {
+            _logger.LogInformation("Event {Action} {ObjectName}[{ObjectId}] by user {UserId} in application {ApplicationId} from {ServiceName}: {Description}",
+                action, objectName, objectId, actor.UserId, applicationId, serviceName, description);
+        }
+    }
+}
