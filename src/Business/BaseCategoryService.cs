@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using GALREVAN.BaseCategories.Models;
 using GALREVAN.BaseService.Entities;
@@ -10,9 +9,6 @@ using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.BaseCategory.Business
 {
-    /// <summary>
-    /// Categories kept in the service's store
-    /// </summary>
     public class BaseCategoryService : IBaseCategoryService
     {
         private readonly BaseServiceDbContext _context;
@@ -55,8 +51,8 @@ namespace GALREVAN.BaseCategory.Business
 
             // Sort by a member, "-" first for descending ("+" may arrive as a space from a query string)
             var sort = string.IsNullOrWhiteSpace(query.Sort) ? nameof(BaseCategoryEntity.Order) : query.Sort.Trim();
-            var memberName = sort.TrimStart('+', '-');
-            var member = typeof(BaseCategoryEntity).GetProperty(memberName, BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance)?.Name ?? memberName;
+            var member = sort.TrimStart('+', '-');
+            member = char.ToUpper(member[0]) + member.Substring(1);
             categories = sort.StartsWith("-")
                 ? categories.OrderByDescending(x => EF.Property<object>(x, member))
                 : categories.OrderBy(x => EF.Property<object>(x, member));

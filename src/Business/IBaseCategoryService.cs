@@ -7,9 +7,6 @@ using GALREVAN.Framework.Common;
 
 namespace GALREVAN.BaseCategory.Business
 {
-    /// <summary>
-    /// Categories of one application and type
-    /// </summary>
     public interface IBaseCategoryService
     {
         /// <summary>

@@ -26,19 +26,11 @@ namespace GALREVAN.BaseService.Entities
 
         public byte Status { get; set; }
 
-        /// <summary>
-        /// Names of the parents and of the category, top first, joined by "/"
-        /// </summary>
+        // Names, codes and ids of the parents and of the category, top first, joined by "/"
         public string CompleteName { get; set; }
 
-        /// <summary>
-        /// Codes of the parents and of the category, top first, joined by "/"
-        /// </summary>
         public string CompleteCode { get; set; }
 
-        /// <summary>
-        /// Ids of the parents and of the category, top first, joined by "/"
-        /// </summary>
         public string CompletePath { get; set; }
 
         public ACLObject ACLObject { get; set; }

@@ -2,9 +2,6 @@ using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.BaseService.Entities
 {
-    /// <summary>
-    /// The service's store
-    /// </summary>
     public class BaseServiceDbContext : DbContext
     {
         public BaseServiceDbContext(DbContextOptions<BaseServiceDbContext> options) : base(options)

@@ -4,9 +4,6 @@ using GALREVAN.Framework.Entities;
 
 namespace GALREVAN.BaseCategories.Models
 {
-    /// <summary>
-    /// Criteria of a category search
-    /// </summary>
     public class BaseCategoryQueryModel
     {
         public Guid ApplicationId { get; set; }
@@ -66,9 +63,6 @@ namespace GALREVAN.BaseCategories.Models
         public ACLObject ACLObject { get; set; }
     }
 
-    /// <summary>
-    /// A category to create or update
-    /// </summary>
     public class CategoryRequestModel
     {
         public string Code { get; set; }
@@ -84,9 +78,6 @@ namespace GALREVAN.BaseCategories.Models
         public StatusEnums StatusObj { get; set; } = StatusEnums.Active;
     }
 
-    /// <summary>
-    /// The new order of a category
-    /// </summary>
     public class CategoryOrderModel
     {
         public Guid Id { get; set; }

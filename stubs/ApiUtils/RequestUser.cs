@@ -4,9 +4,6 @@ using System;
 
 namespace GALREVAN.Framework.ApiUtils.Authentication
 {
-    /// <summary>
-    /// The user making a request
-    /// </summary>
     public class RequestUser
     {
         public const string UserIdHeader = "X-User-Id";

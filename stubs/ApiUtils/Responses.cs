@@ -5,9 +5,6 @@ using GALREVAN.Framework.Common;
 
 namespace GALREVAN.Framework.ApiUtils.Responses
 {
-    /// <summary>
-    /// An answer holding one object
-    /// </summary>
     public class ResponseObject<T>
     {
         public ResponseObject(T data, string message = "Success", int code = 200)
@@ -24,9 +21,6 @@ namespace GALREVAN.Framework.ApiUtils.Responses
         public T Data { get; set; }
     }
 
-    /// <summary>
-    /// An answer holding one page of items
-    /// </summary>
     public class ResponsePagination<T> : ResponseObject<Pagination<T>>
     {
         public ResponsePagination(Pagination<T> data) : base(data)
@@ -34,9 +28,6 @@ namespace GALREVAN.Framework.ApiUtils.Responses
         }
     }
 
-    /// <summary>
-    /// An answer naming a deleted item
-    /// </summary>
     public class ResponseDelete
     {
         public Guid Id { get; set; }
@@ -44,9 +35,6 @@ namespace GALREVAN.Framework.ApiUtils.Responses
         public string Name { get; set; }
     }
 
-    /// <summary>
-    /// An answer naming each deleted item
-    /// </summary>
     public class ResponseDeleteMulti
     {
         public List<ResponseDelete> Items { get; set; }

@@ -6,25 +6,17 @@ using GALREVAN.Framework.ApiUtils.Responses;
 
 namespace GALREVAN.Framework.ApiUtils.Utils
 {
-    /// <summary>
-    /// Mappers between two types, matching members by name
-    /// </summary>
     public static class AutoMapperUtils
     {
-        private static class Mappers<TSource, TDestination>
-        {
-            public static readonly IMapper Plain = new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()).CreateMapper();
-
-            public static readonly IMapper IgnoreNull = new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()
-                .ForAllMembers(opt => opt.Condition((source, destination, member) => member != null))).CreateMapper();
-        }
-
-        public static IMapper GetMapper<TSource, TDestination>() => Mappers<TSource, TDestination>.Plain;
+        public static IMapper GetMapper<TSource, TDestination>() =>
+            new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()).CreateMapper();
 
         /// <summary>
         /// The same map, but a null source member leaves the destination's value
         /// </summary>
-        public static IMapper GetIgnoreNullMapper<TSource, TDestination>() => Mappers<TSource, TDestination>.IgnoreNull;
+        public static IMapper GetIgnoreNullMapper<TSource, TDestination>() =>
+            new MapperConfiguration(cfg => cfg.CreateMap<TSource, TDestination>()
+                .ForAllMembers(opt => opt.Condition((source, destination, member) => member != null))).CreateMapper();
 
         public static TDestination AutoMap<TSource, TDestination>(this TSource source) =>
             GetMapper<TSource, TDestination>().Map<TDestination>(source);

@@ -16,9 +16,6 @@ namespace GALREVAN.Framework.Logging.Business.Enums
 
 namespace GALREVAN.Framework.Logging
 {
-    /// <summary>
-    /// Records what a user did to an object
-    /// </summary>
     public interface ILoggingService
     {
         void TrackEvent(Guid applicationId, RequestUser actor, string serviceName, ActionEvent action,
@@ -40,7 +37,7 @@ namespace GALREVAN.Framework.Logging.Business
         public void TrackEvent(Guid applicationId, RequestUser actor, string serviceName, ActionEvent action,
             string objectName, string objectId, string description)
         {
-            _logger.LogInformation("Event {Action} {ObjectName}[{ObjectId}] by user {UserId} in application {ApplicationId} from {ServiceName}: {Description}",
+            _logger.LogInformation("{ServiceName} {Action} {ObjectName}[{ObjectId}] by {UserId} in {ApplicationId}: {Description}",
                 action, objectName, objectId, actor.UserId, applicationId, serviceName, description);
         }
     }

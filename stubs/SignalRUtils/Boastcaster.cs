@@ -18,9 +18,6 @@ namespace GALREVAN.Framework.SignalRUtils.Enums
 
 namespace GALREVAN.Framework.SignalRUtils
 {
-    /// <summary>
-    /// Sends changes of T to connected clients
-    /// </summary>
     public interface IBoastcaster<T>
     {
         Task BoardcastToEveryone(Guid appId, SignalActionEnum action, T item);

@@ -1,8 +1,5 @@
 namespace GALREVAN.BaseService.Business.Enums
 {
-    /// <summary>
-    /// Status of a category
-    /// </summary>
     public enum StatusEnums : byte
     {
         Inactive = 0,
