@@ -38,7 +38,7 @@ namespace GALREVAN.Framework.Logging.Business
             string objectName, string objectId, string description)
         {
             _logger.LogInformation("{ServiceName} {Action} {ObjectName}[{ObjectId}] by {UserId} in {ApplicationId}: {Description}",
-                action, objectName, objectId, actor.UserId, applicationId, serviceName, description);
+                serviceName, action, objectName, objectId, actor.UserId, applicationId, description);
         }
     }
 }
