@@ -96,7 +96,6 @@ namespace GALREVAN.BaseCategory.Business
             await CheckCodeAsync(appId, type, id, entity.Code);
 
             entity.LastModifiedByUserId = userId;
-            _context.Categories.Update(entity);
 
             await ComputeCompleteFieldsAsync(entity);
             await _context.SaveChangesAsync();
@@ -105,15 +104,13 @@ namespace GALREVAN.BaseCategory.Business
 
         public async Task<List<BaseCategoryEntity>> UpdateAsync(Guid appId, string type, IEnumerable<BaseCategoryEntity> entities, Guid userId)
         {
-            var list = entities.ToList();
-            foreach (var entity in list)
+            foreach (var entity in entities)
             {
                 entity.LastModifiedByUserId = userId;
             }
 
-            _context.Categories.UpdateRange(list);
             await _context.SaveChangesAsync();
-            return list;
+            return entities.ToList();
         }
 
         public async Task<BaseCategoryEntity> PatchUpdateAsync(Guid appId, string type, BaseCategoryPatchUpdateRequest request, Guid userId)
