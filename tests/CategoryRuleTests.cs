@@ -49,6 +49,7 @@ namespace GALREVAN.BaseService.Tests
             Assert.Equal("CategoryCodeExisted", created.Text("message"));
             await Send(HttpMethod.Put, $"/fruit/{pear.Id()}", new { code = "apple", name = "Pear" }, HttpStatusCode.BadRequest);
             await Send(HttpMethod.Put, $"/fruit/{apple.Id()}", new { code = "apple", name = "Apple" });
+            await Send(HttpMethod.Patch, $"/fruit/{pear.Id()}", new { code = "apple" }, HttpStatusCode.BadRequest);
         }
 
         [Fact]

@@ -118,6 +118,7 @@ namespace GALREVAN.BaseCategory.Business
             var entity = await FindAsync(appId, type, request.Id) ?? throw new ArgumentException("CategoryNotFound");
 
             entity.Code = request.Code ?? entity.Code;
+            await CheckCodeAsync(appId, type, entity.Id, entity.Code);
             entity.Alias = request.Alias ?? entity.Alias;
             entity.Name = request.Name ?? entity.Name;
             entity.ParentId = request.ParentId ?? entity.ParentId;
