@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using GALREVAN.Framework.ApiUtils.Authentication;
 using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Framework.Common;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Logging;
 
@@ -52,7 +53,7 @@ namespace GALREVAN.Framework.ApiUtils.Controllers
             catch (Exception ex)
             {
                 _logger.LogError(ex, "Request failed: {Message}", ex.Message);
-                return BadRequest(new ResponseObject<T>(default, ex.Message, 400));
+                return BadRequest(new ResponseObject<T>(default, ex.Message, StatusCodes.Status400BadRequest));
             }
         }
     }

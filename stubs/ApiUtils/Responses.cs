@@ -2,12 +2,13 @@
 using System;
 using System.Collections.Generic;
 using GALREVAN.Framework.Common;
+using Microsoft.AspNetCore.Http;
 
 namespace GALREVAN.Framework.ApiUtils.Responses
 {
     public class ResponseObject<T>
     {
-        public ResponseObject(T data, string message = "Success", int code = 200)
+        public ResponseObject(T data, string message = "Success", int code = StatusCodes.Status200OK)
         {
             Data = data;
             Message = message;
